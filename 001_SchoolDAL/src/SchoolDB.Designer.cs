@@ -6,6 +6,13 @@ using System.Data.Objects.DataClasses;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 
+[assembly: EdmSchemaAttribute()]
+[assembly: EdmRelationshipAttribute("SchoolDBModel", "FK_Course_Teacher", "Teacher", System.Data.Metadata.Edm.RelationshipMultiplicity.One, typeof(SchoolDAL.Teacher), "Course", System.Data.Metadata.Edm.RelationshipMultiplicity.Many, typeof(SchoolDAL.Course), true)]
+[assembly: EdmRelationshipAttribute("SchoolDBModel", "FK_Student_Standard", "Standard", System.Data.Metadata.Edm.RelationshipMultiplicity.One, typeof(SchoolDAL.Standard), "Student", System.Data.Metadata.Edm.RelationshipMultiplicity.Many, typeof(SchoolDAL.Student), true)]
+[assembly: EdmRelationshipAttribute("SchoolDBModel", "FK_StudentAddress_Student", "Student", System.Data.Metadata.Edm.RelationshipMultiplicity.One, typeof(SchoolDAL.Student), "StudentAddress", System.Data.Metadata.Edm.RelationshipMultiplicity.ZeroOrOne, typeof(SchoolDAL.StudentAddress), true)]
+[assembly: EdmRelationshipAttribute("SchoolDBModel", "FK_Teacher_Standard", "Standard", System.Data.Metadata.Edm.RelationshipMultiplicity.One, typeof(SchoolDAL.Standard), "Teacher", System.Data.Metadata.Edm.RelationshipMultiplicity.Many, typeof(SchoolDAL.Teacher), true)]
+[assembly: EdmRelationshipAttribute("SchoolDBModel", "StudentCourse", "Course", System.Data.Metadata.Edm.RelationshipMultiplicity.Many, typeof(SchoolDAL.Course), "Student", System.Data.Metadata.Edm.RelationshipMultiplicity.Many, typeof(SchoolDAL.Student))]
+
 namespace SchoolDAL
 {
     #region Contexts
