@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.ServiceModel;
 using System.Threading;
 using SchoolService;
@@ -35,9 +36,11 @@ namespace School.Tests
 
                 var student = new Student { StudentName = "STE1", Standard = new Standard { StandardName = "STE Standard" } };
                 student.StudentAddress = new StudentAddress { Address1 = "A1", City = "C1", State = "S1" };
+                student.Courses.Add(new Course { CourseName = "C1", Teacher = new Teacher { TeacherName = "T1", Standard = student.Standard } });
                 service.UpdateStudent(student);
                 student = service.GetStudent("STE1");
                 Assert.Equal("STE Standard", student.Standard.StandardName);
+                Assert.Equal("C1", student.Courses.Single().CourseName);
                 student.StudentName = "STE2";
                 service.UpdateStudent(student);
                 Assert.Equal(1, Db.Count("SELECT count(*) FROM \"Student\" WHERE \"StudentName\" = 'STE2'"));
@@ -52,6 +55,8 @@ namespace School.Tests
             }
             Assert.Equal(0, Db.Count("SELECT count(*) FROM \"Student\""));
             Assert.Equal(0, Db.Count("SELECT count(*) FROM \"StudentAddress\""));
+            Assert.Equal(0, Db.Count("SELECT count(*) FROM \"StudentCourse\""));
+            Assert.Equal(1, Db.Count("SELECT count(*) FROM \"Course\""));
             Assert.Equal(1, Db.Count("SELECT count(*) FROM \"Standard\""));
         }
     }

@@ -16,7 +16,7 @@ namespace StudentEFConsoleApp
     /// Same steps as the connected demos, but each update loads entities in one context, changes
     /// them after that context is disposed, and saves them in a new context.
     /// </summary>
-    class POCOProxyInDisconnectedScenario
+    class POCOProxyInDisconnectedScenarioWithoutInclude
     {
         public static void AddDemo()
         {
@@ -193,7 +193,7 @@ namespace StudentEFConsoleApp
                 ctx.Students.Attach(student);
                 // Setting Modified makes the UPDATE include every scalar column of the student,
                 // not only the name.
-                ctx.Entry<Student>(student).State = EntityState.Modified;
+                ctx.ObjectStateManager.ChangeObjectState(student, EntityState.Modified);
 
                 ctx.SaveChanges();
                 Console.WriteLine("POCOProxyInDisconnectedScenario UpdateDemo successfull");
@@ -240,7 +240,7 @@ namespace StudentEFConsoleApp
 
                 //change student entity State to Modified explicitly
                 //here stdAddress is not attached so EF first calls insert on studentAddress table and then calls delete on oldstdAddress
-                ctx.Entry<Student>(std).State = EntityState.Modified;
+                ctx.ObjectStateManager.ChangeObjectState(std, EntityState.Modified);
 
                 ctx.SaveChanges();
 
@@ -294,7 +294,7 @@ namespace StudentEFConsoleApp
                 ctx.Standards.Attach(std);
                 // Only the standard itself is marked Modified; the teachers keep whatever state
                 // Attach gave them.
-                ctx.Entry<Standard>(std).State = EntityState.Modified;
+                ctx.ObjectStateManager.ChangeObjectState(std, EntityState.Modified);
                 ctx.SaveChanges();
 
                 Console.WriteLine("POCOProxyInDisconnectedScenario UpdateOneToManyDemo Successfull");
@@ -331,7 +331,7 @@ namespace StudentEFConsoleApp
                 // Attach treats the current Courses collection as the saved state, so the removed
                 // course is simply not there to unlink.
                 ctx.Students.Attach(student);
-                ctx.Entry<Student>(student).State = EntityState.Modified;
+                ctx.ObjectStateManager.ChangeObjectState(student, EntityState.Modified);
 
                 ctx.SaveChanges();
                 Console.WriteLine("POCOProxyInDisconnectedScenario UpdateManyToManyDemo Successfull");
