@@ -37,21 +37,14 @@ namespace PgEntityProvider
             var insert = tree as DbInsertCommandTree;
             if (insert != null)
             {
-                string sql = "INSERT INTO " + Target(insert.Target) + (insert.SetClauses.Count == 0 ? " DEFAULT VALUES"
-                    : " (" + string.Join(", ", insert.SetClauses.Cast<DbSetClause>().Select(c => Column(c))) + ") VALUES ("
-                      + string.Join(", ", insert.SetClauses.Cast<DbSetClause>().Select(c => Scalar(c.Value))) + ")");
-                return sql + Returning(insert.Returning);
+                var clauses = insert.SetClauses.Cast<DbSetClause>().ToList();
+                return "INSERT INTO " + Target(insert.Target) + " (" + string.Join(", ", clauses.Select(Column)) + ") VALUES ("
+                    + string.Join(", ", clauses.Select(c => Scalar(c.Value))) + ")" + Returning(insert.Returning);
             }
             var update = tree as DbUpdateCommandTree;
             if (update != null)
             {
-                var sets = update.SetClauses.Cast<DbSetClause>().Select(c => Column(c) + " = " + Scalar(c.Value)).ToList();
-                if (sets.Count == 0)
-                {
-                    // Only checks that the row is there: the update pipeline counts the affected rows.
-                    string key = ((EntitySetBase)((DbScanExpression)update.Target.Expression).Target).ElementType.KeyMembers[0].Name;
-                    sets.Add(Quote(key) + " = " + Quote(update.Target.VariableName) + "." + Quote(key));
-                }
+                var sets = update.SetClauses.Cast<DbSetClause>().Select(c => Column(c) + " = " + Scalar(c.Value));
                 return "UPDATE " + Target(update.Target) + " SET " + string.Join(", ", sets) + " WHERE " + Scalar(update.Predicate) + Returning(update.Returning);
             }
             var delete = (DbDeleteCommandTree)tree;
@@ -77,8 +70,6 @@ namespace PgEntityProvider
         {
             switch (e.ExpressionKind)
             {
-                case DbExpressionKind.Scan:
-                    return "SELECT * FROM " + Table(((DbScanExpression)e).Target);
                 case DbExpressionKind.Filter:
                     var filter = (DbFilterExpression)e;
                     return "SELECT " + Quote(filter.Input.VariableName) + ".* FROM " + From(filter.Input) + " WHERE " + Scalar(filter.Predicate);
@@ -88,33 +79,15 @@ namespace PgEntityProvider
                 case DbExpressionKind.Sort:
                     var sort = (DbSortExpression)e;
                     return "SELECT " + Quote(sort.Input.VariableName) + ".* FROM " + From(sort.Input) + OrderBy(sort.SortOrder);
-                case DbExpressionKind.Skip:
-                    var skip = (DbSkipExpression)e;
-                    return "SELECT " + Quote(skip.Input.VariableName) + ".* FROM " + From(skip.Input) + OrderBy(skip.SortOrder) + " OFFSET " + Scalar(skip.Count);
                 case DbExpressionKind.Limit:
                     var limit = (DbLimitExpression)e;
                     string input = Select(limit.Argument);
-                    bool ordered = limit.Argument.ExpressionKind == DbExpressionKind.Sort || limit.Argument.ExpressionKind == DbExpressionKind.Skip;
-                    return (ordered ? input : "SELECT * FROM (" + input + ") AS \"limit\"") + " LIMIT " + Scalar(limit.Limit);
-                case DbExpressionKind.Distinct:
-                    return "SELECT DISTINCT * FROM (" + Select(((DbUnaryExpression)e).Argument) + ") AS \"distinct\"";
-                case DbExpressionKind.UnionAll:
-                    var union = (DbBinaryExpression)e;
-                    return "(" + Select(union.Left) + ") UNION ALL (" + Select(union.Right) + ")";
+                    return (limit.Argument.ExpressionKind == DbExpressionKind.Sort ? input : "SELECT * FROM (" + input + ") AS \"limit\"") + " LIMIT " + Scalar(limit.Limit);
                 case DbExpressionKind.InnerJoin:
                 case DbExpressionKind.LeftOuterJoin:
-                case DbExpressionKind.FullOuterJoin:
                     var join = (DbJoinExpression)e;
-                    string kind = e.ExpressionKind == DbExpressionKind.InnerJoin ? " INNER JOIN " : e.ExpressionKind == DbExpressionKind.LeftOuterJoin ? " LEFT OUTER JOIN " : " FULL OUTER JOIN ";
+                    string kind = e.ExpressionKind == DbExpressionKind.InnerJoin ? " INNER JOIN " : " LEFT OUTER JOIN ";
                     return JoinSelect(new[] { join.Left, join.Right }) + From(join.Left) + kind + From(join.Right) + " ON " + Scalar(join.JoinCondition);
-                case DbExpressionKind.CrossJoin:
-                    var cross = (DbCrossJoinExpression)e;
-                    return JoinSelect(cross.Inputs) + string.Join(" CROSS JOIN ", cross.Inputs.Select(From));
-                case DbExpressionKind.CrossApply:
-                case DbExpressionKind.OuterApply:
-                    var apply = (DbApplyExpression)e;
-                    return JoinSelect(new[] { apply.Input, apply.Apply }) + From(apply.Input)
-                        + (e.ExpressionKind == DbExpressionKind.CrossApply ? " CROSS JOIN LATERAL " + From(apply.Apply) : " LEFT JOIN LATERAL " + From(apply.Apply) + " ON TRUE");
                 default:
                     throw new NotSupportedException("The PostgreSQL stand-in provider does not translate " + e.ExpressionKind + " as a relation.");
             }
@@ -150,11 +123,7 @@ namespace PgEntityProvider
                 var arguments = ((DbNewInstanceExpression)e).Arguments;
                 return arguments.SelectMany((argument, i) => Columns(argument, Path(name, row.Properties[i].Name)));
             }
-            if (e.ResultType.EdmType is StructuralType)
-            {
-                return Leaves(e.ResultType).Select(p => new KeyValuePair<string, string>(Path(name, p), Reference(e, p)));
-            }
-            return new[] { new KeyValuePair<string, string>(name ?? "value", Scalar(e)) };
+            return new[] { new KeyValuePair<string, string>(name, Scalar(e)) };
         }
 
         private string Scalar(DbExpression e)
@@ -171,8 +140,7 @@ namespace PgEntityProvider
                 case DbExpressionKind.ParameterReference:
                     return "@" + ((DbParameterReferenceExpression)e).ParameterName;
                 case DbExpressionKind.Property:
-                case DbExpressionKind.VariableReference:
-                    return Reference(e, "");
+                    return Reference(e);
                 case DbExpressionKind.Equals: return Binary(e, " = ");
                 case DbExpressionKind.NotEquals: return Binary(e, " <> ");
                 case DbExpressionKind.LessThan: return Binary(e, " < ");
@@ -181,15 +149,8 @@ namespace PgEntityProvider
                 case DbExpressionKind.GreaterThanOrEquals: return Binary(e, " >= ");
                 case DbExpressionKind.And: return Binary(e, " AND ");
                 case DbExpressionKind.Or: return Binary(e, " OR ");
-                case DbExpressionKind.Plus: return Binary(e, " + ");
-                case DbExpressionKind.Minus: return Binary(e, " - ");
-                case DbExpressionKind.Multiply: return Binary(e, " * ");
-                case DbExpressionKind.Divide: return Binary(e, " / ");
-                case DbExpressionKind.Modulo: return Binary(e, " % ");
                 case DbExpressionKind.Not:
                     return "(NOT " + Scalar(((DbUnaryExpression)e).Argument) + ")";
-                case DbExpressionKind.UnaryMinus:
-                    return "(-" + Scalar(((DbUnaryExpression)e).Argument) + ")";
                 case DbExpressionKind.IsNull:
                     return "(" + Scalar(((DbUnaryExpression)e).Argument) + " IS NULL)";
                 case DbExpressionKind.Cast:
@@ -197,13 +158,6 @@ namespace PgEntityProvider
                 case DbExpressionKind.Case:
                     var @case = (DbCaseExpression)e;
                     return "CASE" + string.Concat(@case.When.Select((w, i) => " WHEN " + Scalar(w) + " THEN " + Scalar(@case.Then[i]))) + " ELSE " + Scalar(@case.Else) + " END";
-                case DbExpressionKind.Like:
-                    var like = (DbLikeExpression)e;
-                    return "(" + Scalar(like.Argument) + " LIKE " + Scalar(like.Pattern) + (like.Escape.ExpressionKind == DbExpressionKind.Null ? "" : " ESCAPE " + Scalar(like.Escape)) + ")";
-                case DbExpressionKind.IsEmpty:
-                    return "NOT EXISTS (" + Select(((DbUnaryExpression)e).Argument) + ")";
-                case DbExpressionKind.Element:
-                    return "(" + Select(((DbUnaryExpression)e).Argument) + ")";
                 default:
                     throw new NotSupportedException("The PostgreSQL stand-in provider does not translate " + e.ExpressionKind + ".");
             }
@@ -215,10 +169,10 @@ namespace PgEntityProvider
             return "(" + Scalar(binary.Left) + op + Scalar(binary.Right) + ")";
         }
 
-        // Var(v).a.b (and a leaf p below it) is the column "a.b.p" of the relation aliased v.
-        private static string Reference(DbExpression e, string leaf)
+        // Var(v).a.b is the column "a.b" of the relation aliased v.
+        private static string Reference(DbExpression e)
         {
-            string path = leaf;
+            string path = "";
             while (e.ExpressionKind == DbExpressionKind.Property)
             {
                 var property = (DbPropertyExpression)e;
@@ -229,7 +183,7 @@ namespace PgEntityProvider
             {
                 throw new NotSupportedException("The PostgreSQL stand-in provider reads properties of variables only, not of " + e.ExpressionKind + ".");
             }
-            return Quote(((DbVariableReferenceExpression)e).VariableName) + "." + Quote(path.Length == 0 ? "value" : path);
+            return Quote(((DbVariableReferenceExpression)e).VariableName) + "." + Quote(path);
         }
 
         private static string Table(EntitySetBase set)
@@ -267,8 +221,6 @@ namespace PgEntityProvider
         private static readonly Dictionary<PrimitiveTypeKind, KeyValuePair<string, DbType>> Types = new Dictionary<PrimitiveTypeKind, KeyValuePair<string, DbType>>
         {
             { PrimitiveTypeKind.Int32, new KeyValuePair<string, DbType>("int4", DbType.Int32) },
-            { PrimitiveTypeKind.Int64, new KeyValuePair<string, DbType>("int8", DbType.Int64) },
-            { PrimitiveTypeKind.Boolean, new KeyValuePair<string, DbType>("bool", DbType.Boolean) },
             { PrimitiveTypeKind.String, new KeyValuePair<string, DbType>("varchar", DbType.String) },
         };
 
