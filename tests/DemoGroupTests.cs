@@ -38,6 +38,11 @@ namespace School.Tests
             return Db.Count("SELECT count(*) FROM \"StudentAddress\"");
         }
 
+        private static long Rows(string table, string column, string value)
+        {
+            return Db.Count("SELECT count(*) FROM \"" + table + "\" WHERE \"" + column + "\" = @p0", value);
+        }
+
         [Fact]
         public void EntityObjectDemoGroup()
         {
@@ -72,8 +77,17 @@ namespace School.Tests
         public void POCOProxyInDisconnectedScenarioGroup()
         {
             Run(POCOProxyInDisconnectedScenario.AddDemo, POCOProxyInDisconnectedScenario.AddOneToOneDemo, POCOProxyInDisconnectedScenario.AddOneToManyDemo, POCOProxyInDisconnectedScenario.AddManyToManyDemo,
-                POCOProxyInDisconnectedScenario.UpdateDemo, POCOProxyInDisconnectedScenario.UpdateOneToOneDemo, POCOProxyInDisconnectedScenario.UpdateOneToManyDemo, POCOProxyInDisconnectedScenario.UpdateManyToManyDemo,
-                POCOProxyInDisconnectedScenario.DeleteDemo, POCOProxyInDisconnectedScenario.DeleteOneToOneDemo, POCOProxyInDisconnectedScenario.DeleteOneToManyDemo, POCOProxyInDisconnectedScenario.DeleteManyToManyDemo);
+                POCOProxyInDisconnectedScenario.UpdateDemo, POCOProxyInDisconnectedScenario.UpdateOneToOneDemo, POCOProxyInDisconnectedScenario.UpdateOneToManyDemo, POCOProxyInDisconnectedScenario.UpdateManyToManyDemo);
+
+            // The detached renames reach the rows that were loaded, and no second standard is inserted.
+            Assert.Equal(0, Rows("Standard", "StandardName", "POCOProxy disconnected standard"));
+            Assert.Equal(0, Rows("Teacher", "TeacherName", "POCOProxy disconnected Teacher1"));
+            Assert.Equal(3, Teachers("Updated POCOProxy disconnected standard"));
+
+            POCOProxyInDisconnectedScenario.DeleteDemo();
+            POCOProxyInDisconnectedScenario.DeleteOneToOneDemo();
+            POCOProxyInDisconnectedScenario.DeleteOneToManyDemo();
+            POCOProxyInDisconnectedScenario.DeleteManyToManyDemo();
 
             Assert.Equal(0, Students("Updated POCOProxyInDisconnectedScenario student1"));
             Assert.Equal(1, Students("Updated POCOProxyInDisconnectedScenario student2"));
@@ -86,8 +100,14 @@ namespace School.Tests
         public void POCOInDisconnectedScenarioGroup()
         {
             Run(POCOInDisconnectedScenario.AddDemo, POCOInDisconnectedScenario.AddOneToOneDemo, POCOInDisconnectedScenario.AddOneToManyDemo, POCOInDisconnectedScenario.AddManyToManyDemo,
-                POCOInDisconnectedScenario.UpdateDemo, POCOInDisconnectedScenario.UpdateOneToOneDemo, POCOInDisconnectedScenario.UpdateOneToManyDemo, POCOInDisconnectedScenario.UpdateManyToManyDemo,
-                POCOInDisconnectedScenario.DeleteDemo, POCOInDisconnectedScenario.DeleteOneToOneDemo, POCOInDisconnectedScenario.DeleteOneToManyDemo, POCOInDisconnectedScenario.DeleteManyToManyDemo);
+                POCOInDisconnectedScenario.UpdateDemo, POCOInDisconnectedScenario.UpdateOneToOneDemo, POCOInDisconnectedScenario.UpdateOneToManyDemo, POCOInDisconnectedScenario.UpdateManyToManyDemo);
+
+            Assert.Equal(1, Rows("Teacher", "TeacherName", "Updated POCOInDisconnectedScenario Teacher1"));
+
+            POCOInDisconnectedScenario.DeleteDemo();
+            POCOInDisconnectedScenario.DeleteOneToOneDemo();
+            POCOInDisconnectedScenario.DeleteOneToManyDemo();
+            POCOInDisconnectedScenario.DeleteManyToManyDemo();
 
             Assert.Equal(0, Students("Updated POCOInDisconnectedScenario student1"));
             Assert.Equal(1, Students("Updated POCOInDisconnectedScenario student2"));
@@ -95,6 +115,17 @@ namespace School.Tests
             // Three teachers: the update drops the second, the delete the first.
             Assert.Equal(1, Teachers("Updated POCOInDisconnectedScenario standard3"));
             Assert.Equal(1, Courses("Updated POCOInDisconnectedScenario student3"));
+        }
+
+        [Fact]
+        public void POCOProxyInDisconnectedScenarioWithoutIncludeUpdates()
+        {
+            Run(POCOProxyInDisconnectedScenarioWithoutInclude.AddDemo, POCOProxyInDisconnectedScenarioWithoutInclude.AddOneToOneDemo, POCOProxyInDisconnectedScenarioWithoutInclude.AddOneToManyDemo, POCOProxyInDisconnectedScenarioWithoutInclude.AddManyToManyDemo,
+                POCOProxyInDisconnectedScenarioWithoutInclude.UpdateDemo, POCOProxyInDisconnectedScenarioWithoutInclude.UpdateOneToOneDemo, POCOProxyInDisconnectedScenarioWithoutInclude.UpdateOneToManyDemo, POCOProxyInDisconnectedScenarioWithoutInclude.UpdateManyToManyDemo);
+
+            Assert.Equal(1, Rows("StudentAddress", "City", "City2"));
+            Assert.Equal(1, Rows("Teacher", "TeacherName", "POCOProxyInDisconnectedScenario New Teacher"));
+            Assert.Equal(2, Courses("Updated POCOProxyInDisconnectedScenario Student3"));
         }
 
         [Fact]

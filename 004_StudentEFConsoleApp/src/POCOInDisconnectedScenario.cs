@@ -288,9 +288,11 @@ namespace StudentEFConsoleApp
 
                 foreach (var t in teachersToUpdate)
                 {
-                    // These instances were loaded by newCtx. Marking them Modified makes
-                    // SaveChanges write every scalar column for each kept teacher.
+                    // These instances were loaded by newCtx. The detached teacher with the same
+                    // key carries the edits, so its values are copied on first; marking them
+                    // Modified makes SaveChanges write every scalar column for each kept teacher.
                     newCtx.Teachers.Attach(t);
+                    newCtx.ApplyCurrentValues("Teachers", pocoTeachers.First(p => p.TeacherId == t.TeacherId));
                     newCtx.ObjectStateManager.ChangeObjectState(t, System.Data.EntityState.Modified);
                 }
 

@@ -243,20 +243,24 @@ namespace StudentEFConsoleApp
                var addedTeachers = presentTeachers.Except(dbTeachers, tchr => tchr.TeacherId);
                // These are teachers that still exist in the database but were removed from the
                // detached standard.
-               var deletedTeachers = dbStd.Teachers.Except(presentTeachers, tchr => tchr.TeacherId);
+               var deletedTeachers = dbTeachers.Except(presentTeachers, tchr => tchr.TeacherId);
                // These are teachers present both in the database and in the detached list, which
-               // are the only ones that can carry edits. Each is marked Modified so its scalar
-               // values are written.
-               var modifiedTeachers = dbStd.Teachers.Except(deletedTeachers, tchr => tchr.TeacherId);
+               // are the only ones that can carry edits. The detached teacher's values are copied
+               // onto the tracked one, which is marked Modified so its scalar values are written.
+               var modifiedTeachers = dbTeachers.Except(deletedTeachers, tchr => tchr.TeacherId);
 
-               // ToList snapshots the added set before AddObject changes what the context tracks.
-               addedTeachers.ToList().ForEach(t => newCtx.Teachers.AddObject(t));
+               // ToList snapshots the added set. Each is added through the tracked dbStd, so the
+               // detached std it still refers to is not inserted as a second standard.
+               addedTeachers.ToList().ForEach(t => dbStd.Teachers.Add(t));
 
                foreach (var t in modifiedTeachers)
                {
                    newCtx.Teachers.Attach(t);
+                   newCtx.ApplyCurrentValues("Teachers", presentTeachers.First(p => p.TeacherId == t.TeacherId));
                    newCtx.ObjectStateManager.ChangeObjectState(t, EntityState.Modified);
                }
+
+               newCtx.ApplyCurrentValues("Standards", std);
 
                // ToList snapshots the deleted set so DeleteObject does not change a collection
                // that is still being enumerated.

@@ -210,9 +210,10 @@ namespace StudentEFConsoleApp
             Student std;
             using (SchoolDBContext ctx = new SchoolDBContext())
             {
-                // The student address is read after this context is disposed, so it must already
-                // be loaded or be reachable without this context.
+                // The student address is read after this context is disposed, so it is loaded
+                // here while the context can still query.
                 std = ctx.Students.Where(s => s.StudentName == "POCOProxyInDisconnectedScenario Student2").FirstOrDefault<Student>();
+                ctx.LoadProperty(std, s => s.StudentAddress);
             }
             //update student name
             std.StudentName = "Updated POCOProxyInDisconnectedScenario Student2";
@@ -239,8 +240,9 @@ namespace StudentEFConsoleApp
                 ctx.Students.Attach(std);
 
                 //change student entity State to Modified explicitly
-                //here stdAddress is not attached so EF first calls insert on studentAddress table and then calls delete on oldstdAddress
+                //Attach brought stdAddress in as Unchanged, so it is marked Modified too, or its edits are not saved
                 ctx.ObjectStateManager.ChangeObjectState(std, EntityState.Modified);
+                ctx.ObjectStateManager.ChangeObjectState(stdAddress, EntityState.Modified);
 
                 ctx.SaveChanges();
 
@@ -258,6 +260,7 @@ namespace StudentEFConsoleApp
             using (SchoolDBContext ctx = new SchoolDBContext())
             {
                 std = ctx.Standards.Where(s => s.StandardName == "POCOProxyInDisconnectedScenario standard3").FirstOrDefault<Standard>();
+                ctx.LoadProperty(std, s => s.Teachers);
             }
 
             std.StandardName = "Updated POCOProxyInDisconnectedScenario standard3";
@@ -283,18 +286,26 @@ namespace StudentEFConsoleApp
             using (SchoolDBContext ctx = new SchoolDBContext())
             {
                 // This is run on the new context before std is attached, so teacher5 is tracked by
-                // this context; if no teacher has a different StandardId, it is null.
+                // this context; if no teacher has a different StandardId, it is null and no teacher
+                // is moved.
                 Teacher teacher5 = ctx.Teachers.Where(t => t.StandardId != std.StandardId).FirstOrDefault<Teacher>();
                  //If I don't do this then entity framework tried to update std.StandardId to null.
                  //Below I am forcibly attching existing std to the context and resend the teacher5 that was modified any further
-                ctx.Teachers.Attach(teacher5);
-                std.Teachers.Add(teacher5);
-                // Attaching std also brings in every teacher in its collection, including the new
-                // teacher2, which has no key yet.
+                // std is attached first: a relationship can only be added between entities that
+                // the same context tracks.
                 ctx.Standards.Attach(std);
-                // Only the standard itself is marked Modified; the teachers keep whatever state
-                // Attach gave them.
+                if (teacher5 != null)
+                {
+                    ctx.Teachers.Attach(teacher5);
+                    std.Teachers.Add(teacher5);
+                }
+                // std is already attached, so this changes nothing. Attaching it brought in every
+                // teacher in its collection, including the new teacher2, which has no key yet.
+                ctx.Standards.Attach(std);
+                // The standard is marked Modified and the new teacher2 Added, so that it is
+                // inserted; the other teachers keep whatever state Attach gave them.
                 ctx.ObjectStateManager.ChangeObjectState(std, EntityState.Modified);
+                ctx.ObjectStateManager.ChangeObjectState(teacher2, EntityState.Added);
                 ctx.SaveChanges();
 
                 Console.WriteLine("POCOProxyInDisconnectedScenario UpdateOneToManyDemo Successfull");
@@ -311,6 +322,7 @@ namespace StudentEFConsoleApp
             using (SchoolDBContext ctx = new SchoolDBContext())
             {
                 student = ctx.Students.Where(s => s.StudentName == "POCOProxyInDisconnectedScenario Student3").FirstOrDefault<Student>();
+                ctx.LoadProperty(student, s => s.Courses);
             }
 
             student.StudentName = "Updated POCOProxyInDisconnectedScenario Student3";
@@ -329,9 +341,11 @@ namespace StudentEFConsoleApp
             using (SchoolDBContext ctx = new SchoolDBContext())
             {
                 // Attach treats the current Courses collection as the saved state, so the removed
-                // course is simply not there to unlink.
+                // course is not there to unlink: its link is attached and marked Deleted here.
                 ctx.Students.Attach(student);
                 ctx.ObjectStateManager.ChangeObjectState(student, EntityState.Modified);
+                ctx.Courses.Attach(course1);
+                ctx.ObjectStateManager.ChangeRelationshipState(student, course1, s => s.Courses, EntityState.Deleted);
 
                 ctx.SaveChanges();
                 Console.WriteLine("POCOProxyInDisconnectedScenario UpdateManyToManyDemo Successfull");
