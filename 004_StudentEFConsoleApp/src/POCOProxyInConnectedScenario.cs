@@ -274,7 +274,8 @@ namespace StudentEFConsoleApp
 
                 //Below we associate existing teacher5 with standard
                 //So teacher5 will be now child of current std, and parent of teacher5 will be replaced with current std
-                std.Teachers.Add(teacher5);
+                if (teacher5 != null)
+                    std.Teachers.Add(teacher5);
 
 
                 // The delete, the insert and the re-parenting of teacher5 are all sent in this one
