@@ -292,16 +292,14 @@ namespace StudentEFConsoleApp
                  //If I don't do this then entity framework tried to update std.StandardId to null.
                  //Below I am forcibly attching existing std to the context and resend the teacher5 that was modified any further
                 // std is attached first: a relationship can only be added between entities that
-                // the same context tracks.
+                // the same context tracks. Attaching std also brings in every teacher in its
+                // collection, including the new teacher2, which has no key yet.
                 ctx.Standards.Attach(std);
                 if (teacher5 != null)
                 {
                     ctx.Teachers.Attach(teacher5);
                     std.Teachers.Add(teacher5);
                 }
-                // std is already attached, so this changes nothing. Attaching it brought in every
-                // teacher in its collection, including the new teacher2, which has no key yet.
-                ctx.Standards.Attach(std);
                 // The standard is marked Modified and the new teacher2 Added, so that it is
                 // inserted; the other teachers keep whatever state Attach gave them.
                 ctx.ObjectStateManager.ChangeObjectState(std, EntityState.Modified);
