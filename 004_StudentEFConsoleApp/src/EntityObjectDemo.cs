@@ -145,7 +145,7 @@ namespace StudentEFConsoleApp
                 // the next line then throws a NullReferenceException.
                 Student student = context.Students.Where(s => s.StudentName == "EntityObjectDemo Student1").FirstOrDefault();
                 student.StudentName = "Updated EntityObjectDemo Student1";
-                int z = context.SaveChanges();
+                context.SaveChanges();
             }
             Console.WriteLine("EntityObjectDemo UpdateDemo successfull");
         }
@@ -212,7 +212,7 @@ namespace StudentEFConsoleApp
                 // This matches only after UpdateDemo has renamed the student.
                 Student student = context.Students.Where(s => s.StudentName == "Updated EntityObjectDemo Student1").FirstOrDefault();
                 context.Students.DeleteObject(student);
-                int z = context.SaveChanges();
+                context.SaveChanges();
             }
             Console.WriteLine("EntityObjectDemo DeleteDemo successfull");
         }

@@ -45,14 +45,14 @@ namespace StudentEFConsoleApp
 
             student.Standard = std;
 
-            StudentAddress studenAddress = new StudentAddress();
-            studenAddress.Address1 = "POCOInDisconnectedScenario Address1";
-            studenAddress.Address2 = "POCOInDisconnectedScenario Address2";
-            studenAddress.City = "POCOInDisconnectedScenario City1";
-            studenAddress.State = "POCOInDisconnectedScenario State1";
+            StudentAddress studentAddress = new StudentAddress();
+            studentAddress.Address1 = "POCOInDisconnectedScenario Address1";
+            studentAddress.Address2 = "POCOInDisconnectedScenario Address2";
+            studentAddress.City = "POCOInDisconnectedScenario City1";
+            studentAddress.State = "POCOInDisconnectedScenario State1";
 
 
-            student.StudentAddress = studenAddress;
+            student.StudentAddress = studentAddress;
 
             using (var context = new SchoolPOCODAL.SchoolDBContext())
             {
@@ -384,7 +384,7 @@ namespace StudentEFConsoleApp
                 // DeleteObject works only on an entity tracked by this context. Only the student
                 // is deleted; its related records are not loaded here.
                 context2.Students.DeleteObject(student);
-                var objectsSaved = context2.SaveChanges();
+                context2.SaveChanges();
             }
 
             Console.WriteLine("POCOInDisconnectedScenario DeleteDemoInDisconnectedScenario successfull");
@@ -461,7 +461,7 @@ namespace StudentEFConsoleApp
 
                 // Example: if the student had three courses and one was removed above, two remain
                 // on the detached student. This list then holds the one removed course.
-                var coursesTodelete = dbStudent.Courses.Except((student.Courses), (ccss) => ccss.CourseId).ToList();
+                var coursesTodelete = dbStudent.Courses.Except((student.Courses), (course) => course.CourseId).ToList();
                 coursesTodelete.ForEach((course) => dbStudent.Courses.Remove(course));
 
                 context2.SaveChanges();

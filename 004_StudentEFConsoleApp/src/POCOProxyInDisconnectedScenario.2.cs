@@ -345,7 +345,7 @@ namespace StudentEFConsoleApp
                dbContext.Students.Attach(student);
                dbContext.Students.DeleteObject(student);
 
-               int cnt = dbContext.SaveChanges();
+               dbContext.SaveChanges();
            }
 
            Console.WriteLine("POCOProxyInDisconnectedScenario DeleteDemoInDisconnectedScenario successfull");
