@@ -1,430 +1,439 @@
+using StudentEFConsoleApp.EntityFramework.ExtensionMethods;
+using SchoolPOCOProxyDAL;
+using SchoolPOCOProxyDAL.POCOProxyEntities;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Data;
 using System.Data.Objects;
-using System.Data.EntityClient;
-
-using SchoolPOCOProxyDAL.POCOProxyEntities;
-using SchoolPOCOProxyDAL;
-
-using System.Data.SqlClient;
+using System.Linq;
 
 namespace StudentEFConsoleApp
 {
-    /// <summary>
-    /// Same steps as the connected demos, but each update loads entities in one context, changes
-    /// them after that context is disposed, and saves them in a new context.
-    /// </summary>
-    class POCOProxyInDisconnectedScenarioWithoutInclude
+   public class POCOProxyInDisconnectedScenario
     {
-        public static void AddDemo()
-        {
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-                //Create new Student Entity object
-                Student std = new Student();
-                std.StudentName = "POCOProxyInDisconnectedScenario Student1";
-
-                //Create new Standard Entity object
-                Standard standard = new Standard();
-                standard.StandardName = "POCOProxyInDisconnectedScenario Standard1";
-
-                //assign standard reference to student
-                std.Standard = standard;
-
-                //Call AddObject to add new Student entity object in context 
-                //this registers the changes in context
-                ctx.Students.AddObject(std);
-
-                ctx.SaveChanges();
-
-                Console.WriteLine("POCOProxyInDisconnectedScenario AddDemo successfull");
-            }
-        }
-
-        public static void AddOneToOneDemo()
-        {
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-                //Create new Student Entity object
-                Student std = new Student();
-                std.StudentName = "POCOProxyInDisconnectedScenario Student2";
-
-                //Create new Standard Entity object
-                Standard standard = new Standard();
-                standard.StandardName = "POCOProxyInDisconnectedScenario Standard2";
-
-                //assign standard reference to student
-                std.Standard = standard;
-
-                //add student address to student
-                StudentAddress stdAddr = new StudentAddress();
-                stdAddr.Address1 = "Address1";
-                stdAddr.Address2 = "Address2";
-                stdAddr.City = "City1";
-                stdAddr.State = "State1";
-
-                //assoicate stdAddress to student
-                std.StudentAddress = stdAddr;
-
-                //Call AddObject to add new Student entity object in context 
-                //this registers the changes in context
-                ctx.Students.AddObject(std);
-
-                ctx.SaveChanges();
-
-                Console.WriteLine("POCOProxyInDisconnectedScenario AddOneToOneDemo Successfull");
-            }
-
-        }
-
-        public static void AddOneToManyDemo()
-        {
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-                //Create new Standard Entity object
-                Standard std = new Standard();
-                std.StandardName = "POCOProxyInDisconnectedScenario standard3";
-                std.Description = "Demo std";
-
-                //create new teachers
-                Teacher teacher1 = new Teacher();
-                teacher1.TeacherName = "POCOProxyInDisconnectedScenario Teacher1";
-
-                Teacher teacher2 = new Teacher();
-                teacher2.TeacherName = "POCOProxyInDisconnectedScenario Teacher2";
-
-                Teacher teacher3 = new Teacher();
-                teacher3.TeacherName = "POCOProxyInDisconnectedScenario Teacher3";
-
-                //assoicate teacher with std
-                std.Teachers.Add(teacher1);
-                std.Teachers.Add(teacher2);
-                std.Teachers.Add(teacher3);
-
-                //Call AddObject to add new Standard entity object in context 
-                //this registers the changes in context
-                ctx.Standards.AddObject(std);
-
-                ctx.SaveChanges();
-
-                Console.WriteLine("POCOProxyInDisconnectedScenario AddOneToManyDemo Successfull");
-            }
-        }
-
-        public static void AddManyToManyDemo()
-        {
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-                //Create new Student Entity object
-                Student student = new Student();
-                student.StudentName = "POCOProxyInDisconnectedScenario Student3";
-
-                Standard std = new Standard();
-                std.StandardName = "POCOProxyInDisconnectedScenario standard4";
-                std.Description = "Demo standard";
-
-                //assign standard reference to student
-                student.Standard = std;
-
-                //create new courses
-
-                Course course1 = new Course();
-                course1.CourseName = "POCOProxyInDisconnectedScenario Course1";
-                course1.Location = "City1";
-
-                Course course2 = new Course();
-                course2.CourseName = "POCOProxyInDisconnectedScenario Course2";
-                course2.Location = "City2";
-
-                Course course3 = new Course();
-                course3.CourseName = "POCOProxyInDisconnectedScenario Course3";
-                course3.Location = "City1";
-
-                Teacher teacher1 = new Teacher();
-                teacher1.TeacherName = "POCOProxyInDisconnectedScenario teacher1";
-                teacher1.Standard = std;
-
-                course1.Teacher = teacher1;
-                course2.Teacher = teacher1;
-                course3.Teacher = teacher1;
-
-                //add courses to student's course list
-                if (student.Courses == null)
-                    student.Courses = new List<Course>();
-
-                student.Courses.Add(course1);
-                student.Courses.Add(course2);
-                student.Courses.Add(course3);
-
-                //Call AddObject to add new Student entity object in context 
-                //this registers the changes in context
-                ctx.Students.AddObject(student);
-
-                ctx.SaveChanges();
-            }
-            Console.WriteLine("POCOProxyInDisconnectedScenario AddManyToManyDemo Successfull");
-
-        }
-
-
-        /// <summary>
-        /// The student is changed while no context tracks it, so the save has to be told the entity
-        /// changed.
-        /// </summary>
-        public static void UpdateDemo()
-        {
-
-            Student student;
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-                student = ctx.Students.Where(s => s.StudentName == "POCOProxyInDisconnectedScenario Student1").FirstOrDefault<Student>();
-            }
-
-            //detached student so no change detected
-            student.StudentName = "Updated POCOProxyInDisconnectedScenario Student1";
-
-            //Disconnected approach
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-                // Attach adds the student as Unchanged; without the next line SaveChanges would
-                // write nothing.
-                ctx.Students.Attach(student);
-                // Setting Modified makes the UPDATE include every scalar column of the student,
-                // not only the name.
-                ctx.ObjectStateManager.ChangeObjectState(student, EntityState.Modified);
-
-                ctx.SaveChanges();
-                Console.WriteLine("POCOProxyInDisconnectedScenario UpdateDemo successfull");
-            }
-
-        }
-
-        /// <summary>
-        /// Changes the student and its address while detached, then saves them through a new
-        /// context.
-        /// </summary>
-        public static void UpdateOneToOneDemo()
-        {
-            Student std;
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-                // The student address is read after this context is disposed, so it is loaded
-                // here while the context can still query.
-                std = ctx.Students.Where(s => s.StudentName == "POCOProxyInDisconnectedScenario Student2").FirstOrDefault<Student>();
-                ctx.LoadProperty(std, s => s.StudentAddress);
-            }
-            //update student name
-            std.StudentName = "Updated POCOProxyInDisconnectedScenario Student2";
-
-            //get the std address of student
-            StudentAddress stdAddress = std.StudentAddress;
-                
-             //update the properties of stdAddress object
-            stdAddress.Address1 = "Address2";
-            stdAddress.Address2 = "Address2";
-            stdAddress.City = "City2";
-            stdAddress.State = "State2";
-
-            //update studentaddress reference of student
-            std.StudentAddress = stdAddress;
-                
-            
-            //Disconnected approach
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-
-                //attach the student entity
-                //After attach because student is not detected any change becuase student.StudentName is also updated when change state of stdAddress
-                ctx.Students.Attach(std);
-
-                //change student entity State to Modified explicitly
-                //Attach brought stdAddress in as Unchanged, so it is marked Modified too, or its edits are not saved
-                ctx.ObjectStateManager.ChangeObjectState(std, EntityState.Modified);
-                ctx.ObjectStateManager.ChangeObjectState(stdAddress, EntityState.Modified);
-
-                ctx.SaveChanges();
-
-                Console.WriteLine("POCOProxyInDisconnectedScenario UpdateOneToOneDemo Successfull");
-            }
-        }
-
-        /// <summary>
-        /// Detached changes to a standard: one teacher is cut off from it, one new teacher is
-        /// added, and one teacher from another standard is moved in.
-        /// </summary>
-        public static void UpdateOneToManyDemo()
-        {
-            Standard std;
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-                std = ctx.Standards.Where(s => s.StandardName == "POCOProxyInDisconnectedScenario standard3").FirstOrDefault<Standard>();
-                ctx.LoadProperty(std, s => s.Teachers);
-            }
-
-            std.StandardName = "Updated POCOProxyInDisconnectedScenario standard3";
-            std.Description = "Updated standard";
-
-            //Find the first teacher from collection
-            Teacher teacher1 = std.Teachers.FirstOrDefault<Teacher>();
-            //Detach the teacher1 from standard
-            if (teacher1 != null)
-                //teacher1 is not deleted becuase of update other wise it essential why we retrive the  student with include statement in above code 
-                // In teacher object parnet reference standard object is still in built Mode.  
-                teacher1.Standard = null;
-
-            //Below we first add a new teacher, 
-            Teacher teacher2 = new Teacher();
-            teacher2.TeacherName = "POCOProxyInDisconnectedScenario New Teacher";
-
-            //associate teacher2 with standard
-            std.Teachers.Add(teacher2);
-
-                
-            //Disconnected approach
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-                // This is run on the new context before std is attached, so teacher5 is tracked by
-                // this context; if no teacher has a different StandardId, it is null and no teacher
-                // is moved.
-                Teacher teacher5 = ctx.Teachers.Where(t => t.StandardId != std.StandardId).FirstOrDefault<Teacher>();
-                 //If I don't do this then entity framework tried to update std.StandardId to null.
-                 //Below I am forcibly attching existing std to the context and resend the teacher5 that was modified any further
-                // std is attached first: a relationship can only be added between entities that
-                // the same context tracks. Attaching std also brings in every teacher in its
-                // collection, including the new teacher2, which has no key yet.
-                ctx.Standards.Attach(std);
-                if (teacher5 != null)
-                {
-                    ctx.Teachers.Attach(teacher5);
-                    std.Teachers.Add(teacher5);
-                }
-                // The standard is marked Modified and the new teacher2 Added, so that it is
-                // inserted; the other teachers keep whatever state Attach gave them.
-                ctx.ObjectStateManager.ChangeObjectState(std, EntityState.Modified);
-                ctx.ObjectStateManager.ChangeObjectState(teacher2, EntityState.Added);
-                ctx.SaveChanges();
-
-                Console.WriteLine("POCOProxyInDisconnectedScenario UpdateOneToManyDemo Successfull");
-            }
-        }
-
-        /// <summary>
-        /// The course is removed while the student is detached, so the new context has no earlier
-        /// link to compare with.
-        /// </summary>
-        public static void UpdateManyToManyDemo()
-        {
-            Student student;
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-                student = ctx.Students.Where(s => s.StudentName == "POCOProxyInDisconnectedScenario Student3").FirstOrDefault<Student>();
-                ctx.LoadProperty(student, s => s.Courses);
-            }
-
-            student.StudentName = "Updated POCOProxyInDisconnectedScenario Student3";
-
-            Course course1 = student.Courses.FirstOrDefault<Course>();
-
-            //Remove the first course from student1's course list
-           
-            //So we have removed POCOProxyInDisconnectedScenario Course1 from student
-            //For poco its not a proper way to remove because many to may relationship is not broke yet.
-            //this is not proper way to remove any single item from collection for many to many relationship otherwise it will remove the entity from the context.
-            student.Courses.Remove(course1);
-
-
-            //Disconnected approach
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-                // Attach treats the current Courses collection as the saved state, so the removed
-                // course is not there to unlink: its link is attached and marked Deleted here.
-                ctx.Students.Attach(student);
-                ctx.ObjectStateManager.ChangeObjectState(student, EntityState.Modified);
-                ctx.Courses.Attach(course1);
-                ctx.ObjectStateManager.ChangeRelationshipState(student, course1, s => s.Courses, EntityState.Deleted);
-
-                ctx.SaveChanges();
-                Console.WriteLine("POCOProxyInDisconnectedScenario UpdateManyToManyDemo Successfull");
-            }
-
-        }
-
-        /// <summary>
-        /// Loads and deletes in the same context, so it does not use the detached pattern.
-        /// </summary>
-        public static void DeleteDemo()
-        {
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-                Student student = ctx.Students.Where(s => s.StudentName == "Updated POCOProxyInDisconnectedScenario Student1").FirstOrDefault<Student>();
-                ctx.Students.DeleteObject(student);
-                ctx.SaveChanges();
-            }
-            Console.WriteLine("POCOProxyInDisconnectedScenario DeleteDemo successfull");
-
-
-        }
-
-        /// <summary>
-        /// Looks for the name that UpdateOneToOneDemo set; if no student has it, std is null and
-        /// the next line throws.
-        /// </summary>
-        public static void DeleteOneToOneDemo()
-        {
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-                Student std = ctx.Students.Where(s => s.StudentName == "Updated POCOProxyInDisconnectedScenario Student2").FirstOrDefault<Student>();
-                //Mark the student address of student for delete
-                StudentAddress stdAddress = std.StudentAddress;
-                ctx.StudentAddresses.DeleteObject(stdAddress);
-
-                ctx.SaveChanges();
-            }
-            Console.WriteLine("POCOProxyInDisconnectedScenario DeleteOneToOneDemo Successfull");
-        }
-
-        /// <summary>
-        /// Works on the standard renamed by UpdateOneToManyDemo and deletes at most one of its
-        /// teachers.
-        /// </summary>
-        public static void DeleteOneToManyDemo()
-        {
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-                Standard std = ctx.Standards.Where(s => s.StandardName == "Updated POCOProxyInDisconnectedScenario standard3").FirstOrDefault<Standard>();
-
-                //Find the first teacher from collection
-                Teacher teacher1 = std.Teachers.FirstOrDefault<Teacher>();
-
-                //Mark the teacher1 for delete
-                if (teacher1 != null)
-                    ctx.Teachers.DeleteObject(teacher1);
-
-                ctx.SaveChanges();
-            }
-            Console.WriteLine("POCOProxyInDisconnectedScenario DeleteOneToManyDemo Successfull");
-        }
-
-        /// <summary>
-        /// Removing the course from a tracked student deletes only the link row between them.
-        /// </summary>
-        public static void DeleteManyToManyDemo()
-        {
-            using (SchoolDBContext ctx = new SchoolDBContext())
-            {
-                Student student = ctx.Students.Where(s => s.StudentName == "Updated POCOProxyInDisconnectedScenario Student3").FirstOrDefault<Student>();
-                Course course1 = student.Courses.FirstOrDefault<Course>();
-
-                //Remove the first course from student1's course list
-                //So we have removed POCOProxyInDisconnectedScenario Course1 from student
-                student.Courses.Remove(course1);
-
-
-                ctx.SaveChanges();
-            }
-            Console.WriteLine("POCOProxyInDisconnectedScenario DeleteManyToManyDemo Successfull");
-        }
+       public static void AddDemo()
+       {
+           Student student = new Student { StudentName = "POCOProxyInDisconnectedScenario student1" };
+
+           var standard = new Standard { StandardName = "POCOProxyInDisconnectedScenario Standard1" };
+           student.Standard = standard;
+
+           using (var dbContext = new SchoolDBContext())
+           {
+               dbContext.Students.AddObject(student);
+               // AddObject brings the whole reachable graph into the context. SaveChanges inserts
+               // the new standard before the student so the student's foreign key can refer to it.
+               dbContext.SaveChanges();
+
+               Console.WriteLine("POCOProxyInDisconnectedScenario AddDemo successfull");
+           }
+       }
+
+       public static void AddOneToOneDemo()
+       {
+          var student = new Student { StudentName = "POCOProxyInDisconnectedScenario student2" };
+
+          var standard = new Standard { StandardName = "POCOProxyInDisconnectedScenario Standard2" };
+          student.Standard = standard;
+
+           var studentAddress = new StudentAddress
+           {
+               Address1 = "POCOProxyInDisconnectedScenario Address1",
+               Address2 = "POCOProxyInDisconnectedScenario Address2",
+               City = "POCOProxyInDisconnectedScenario City1",
+               State = "POCOProxyInDisconnectedScenario State1"
+           };
+
+           student.StudentAddress = studentAddress;
+
+           using (var dbContext = new SchoolDBContext())
+           {
+               // The student, its standard and its address are all new and are inserted together
+               // in one SaveChanges.
+               dbContext.Students.AddObject(student);
+               dbContext.SaveChanges();
+
+               Console.WriteLine("POCOProxyInDisconnectedScenario AddOneToOneDemo Successfull");
+           }
+       }
+
+       public static void AddOneToManyDemo()
+       {
+           var standard = new Standard
+           {
+               StandardName = "POCOProxy disconnected standard",
+               Description = "Demo standard"
+           };
+           var teacher1 = new Teacher { TeacherName = "POCOProxy disconnected Teacher1" };
+           var teacher2 = new Teacher { TeacherName = "POCOProxy disconnected Teacher2" };
+           var teacher3 = new Teacher { TeacherName = "POCOProxy disconnected Teacher3" };
+
+           standard.Teachers.Add(teacher1);
+           standard.Teachers.Add(teacher2);
+           standard.Teachers.Add(teacher3);
+
+           using (var dbContext = new SchoolDBContext())
+           {
+               // The three teachers are reached through the Teachers collection and are inserted
+               // along with the standard.
+               dbContext.Standards.AddObject(standard);
+               dbContext.SaveChanges();
+
+               Console.WriteLine("POCOProxyInDisconnectedScenario AddOneToManyDemo Successfull");
+           }
+       }
+
+       public static void AddManyToManyDemo()
+       {
+           var student = new Student { StudentName = "POCOProxyInDisconnectedScenario student3" };
+
+           var standard = new Standard
+           {
+               StandardName = "POCOProxyInDisconnectedScenario standard4",
+               Description = "Demo standard"
+           };
+           student.Standard = standard;
+
+           var course1 = new Course { CourseName = "Course1 POCOProxyInDisconnectedScenario student2", Location = "City1" };
+           var course2 = new Course { CourseName = "Course2 POCOProxyInDisconnectedScenario student2", Location = "City2" };
+           var course3 = new Course { CourseName = "Course3 POCOProxyInDisconnectedScenario student2", Location = "City1" };
+
+           // The teacher points to the same standard instance as the student, so only one standard
+           // row is inserted for both.
+           var teacher = new Teacher { TeacherName = "POCOProxyInDisconnectedScenario teacher1", Standard = standard };
+           course1.Teacher = teacher;
+           course2.Teacher = teacher;
+           course3.Teacher = teacher;
+
+           // Each course added here produces a course row and a link row to the student.
+           student.Courses.Add(course1);
+           student.Courses.Add(course2);
+           student.Courses.Add(course3);
+
+           using (var dbContext = new SchoolDBContext())
+           {
+               dbContext.Students.AddObject(student);
+               dbContext.SaveChanges();
+           }
+
+           Console.WriteLine("POCOProxyInDisconnectedScenario AddManyToManyDemo Successfull");
+       }
+
+
+       public static void UpdateDemo()
+       {
+           Student student = null;
+           using (var dbContext = new SchoolDBContext())
+           {
+               // Lazy loading is switched off because this context is disposed before the student
+               // is used. Any navigation property that was not loaded stays unloaded and does not
+               // try to query through a closed context.
+               dbContext.ContextOptions.LazyLoadingEnabled = false;
+
+               // FirstOrDefault returns null when no row has this name, and the next line would
+               // then throw. This relies on AddDemo having run first.
+               student = dbContext.Students.Where(s => s.StudentName == "POCOProxyInDisconnectedScenario student1").FirstOrDefault();
+           }
+
+           student.StudentName = "Updated POCOProxyInDisconnectedScenario student1";
+           using (var dbContext = new SchoolDBContext())
+           {
+               // Attach adds the detached student as Unchanged, so SaveChanges would send nothing
+               // without the state change below.
+               dbContext.Students.Attach(student);
+               // Marking the entity Modified flags every scalar property. The UPDATE writes all
+               // columns, not just the renamed one.
+               dbContext.ObjectStateManager.ChangeObjectState(student, EntityState.Modified);
+               dbContext.SaveChanges();
+           }
+
+           Console.WriteLine("POCOProxyInDisconnectedScenario UpdateDemo successfull");
+       }
+
+       public static void UpdateOneToOneDemo()
+       {
+           Student student = null;
+           using (var dbContext = new SchoolDBContext())
+           {
+               dbContext.ContextOptions.LazyLoadingEnabled = false;
+
+               // Include loads the address in this context. With lazy loading off it would
+               // otherwise stay null, and the updates to it below would throw.
+               student = dbContext.Students
+                                  .Include("StudentAddress")
+                                  .Where(s => s.StudentName == "POCOProxyInDisconnectedScenario student2").FirstOrDefault();
+           }
+
+           student.StudentName = "Updated POCOProxyInDisconnectedScenario student2";
+           student.StudentAddress.Address1 = "Updated POCOProxyInDisconnectedScenario Address1";
+           student.StudentAddress.Address2 = "Updated POCOProxyInDisconnectedScenario Address2";
+           student.StudentAddress.City = "Updated POCOProxyInDisconnectedScenario City";
+           student.StudentAddress.State = "Updated POCOProxyInDisconnectedScenario State";
+
+           using (var dbContext = new SchoolDBContext())
+           {
+               dbContext.Students.Attach(student);
+               dbContext.ObjectStateManager.ChangeObjectState(student, EntityState.Modified);
+               // Attaching the student also attaches the loaded address, but only as Unchanged. It
+               // needs its own state change, or its edits are not saved.
+               dbContext.ObjectStateManager.ChangeObjectState(student.StudentAddress, EntityState.Modified);
+               dbContext.SaveChanges();
+
+           }
+
+           Console.WriteLine("POCOProxyInDisconnectedScenario UpdateOneToOneDemo Successfull");
+       }
+
+
+       public static void UpdateOneToManyDemo()
+       {
+           Standard std = null;
+           using (var dbContext = new SchoolDBContext())
+           {
+               dbContext.ContextOptions.LazyLoadingEnabled = false;
+
+               std = dbContext.Standards
+                              .Include("Teachers")
+                              .Where(s => s.StandardName == "POCOProxy disconnected standard").FirstOrDefault();
+           }
+
+           std.StandardName = "Updated POCOProxy disconnected standard";
+           std.Description = "Updated standard";
+
+           if (std.Teachers != null)
+           {
+               // ElementAt(1) needs at least two teachers. With fewer, the standard is renamed and
+               // given the new teacher, but no teacher is removed or updated.
+               if (std.Teachers.Count >= 2)
+               {
+                   var teacher1 = std.Teachers.ElementAt(0);
+                   var teacher2 = std.Teachers.ElementAt(1);
+
+                   //delete first 2 teacher from standard
+                   std.Teachers.Remove(teacher1);
+                   std.Teachers.Remove(teacher2);
+
+                   //update first teacher
+                   teacher1.TeacherName = "Updated POCOInDisconnectedScenario Teacher1";
+
+                   //reassign first updated teacher to standard
+                   std.Teachers.Add(teacher1);
+               }
+           }
+
+           //add new teacher in standard
+           var teacher = new Teacher { TeacherName = "New POCOProxy disconnected Teacher" };
+           // This teacher has no database row, so the comparison by TeacherId below puts it in the
+           // added set.
+           std.Teachers.Add(teacher);
+
+           using (var newCtx = new SchoolDBContext())
+           {
+               // This is a fresh copy from the database. Comparing it with the detached graph
+               // shows which teachers were added, dropped or kept.
+               var dbStd = newCtx.Standards.Where(s => s.StandardId == std.StandardId).FirstOrDefault();
+
+               // This snapshots the detached teachers for comparison with the database copy.
+               var presentTeachers = std.Teachers.ToList();
+               var dbTeachers = dbStd.Teachers.ToList();
+
+               // This Except overload takes a key selector from the project's extension methods.
+               // It matches teachers by TeacherId rather than by reference, because the two lists
+               // hold different object instances for the same rows.
+               var addedTeachers = presentTeachers.Except(dbTeachers, tchr => tchr.TeacherId);
+               // These are teachers that still exist in the database but were removed from the
+               // detached standard.
+               var deletedTeachers = dbTeachers.Except(presentTeachers, tchr => tchr.TeacherId);
+               // These are teachers present both in the database and in the detached list, which
+               // are the only ones that can carry edits. The detached teacher's values are copied
+               // onto the tracked one, which is marked Modified so its scalar values are written.
+               var modifiedTeachers = dbTeachers.Except(deletedTeachers, tchr => tchr.TeacherId);
+
+               // ToList snapshots the added set. Each is added through the tracked dbStd, so the
+               // detached std it still refers to is not inserted as a second standard.
+               addedTeachers.ToList().ForEach(t => dbStd.Teachers.Add(t));
+
+               foreach (var t in modifiedTeachers)
+               {
+                   newCtx.Teachers.Attach(t);
+                   newCtx.ApplyCurrentValues("Teachers", presentTeachers.First(p => p.TeacherId == t.TeacherId));
+                   newCtx.ObjectStateManager.ChangeObjectState(t, EntityState.Modified);
+               }
+
+               newCtx.ApplyCurrentValues("Standards", std);
+
+               // ToList snapshots the deleted set so DeleteObject does not change a collection
+               // that is still being enumerated.
+               deletedTeachers.ToList().ForEach(t => newCtx.Teachers.DeleteObject(t));
+
+               newCtx.SaveChanges();
+
+               Console.WriteLine("POCOProxyInDisconnectedScenario UpdateOneToManyDemo Successfull");
+           }
+       }
+
+
+       public static void UpdateManyToManyDemo()
+       {
+           Student student = null;
+           using (var dbContext = new SchoolDBContext())
+           {
+               dbContext.ContextOptions.LazyLoadingEnabled = false;
+
+               student = dbContext.Students
+                                  .Include("Courses")
+                                  .Where(s => s.StudentName == "POCOProxyInDisconnectedScenario student3")
+                                  .FirstOrDefault();
+           }
+
+           student.StudentName = "Updated POCOProxyInDisconnectedScenario student3";
+
+           //remove first course from student
+           var course = student.Courses.FirstOrDefault();
+           student.Courses.Remove(course);
+
+           using (var dbContext = new SchoolDBContext())
+           {
+               dbContext.ContextOptions.LazyLoadingEnabled = false;
+
+               //get current student and its all courses
+               var dbStudent = dbContext.Students
+                                        .Include("Courses")
+                                        .Where(s => s.StudentID == student.StudentID)
+                                        .FirstOrDefault();
+
+               var presentCourses = student.Courses.ToList();
+               var dbCourses = dbStudent.Courses.ToList();
+
+               // ApplyCurrentValues copies the detached student's scalar values onto the tracked
+               // entity with the same key in the "Students" set. Relationships are not copied; the
+               // course links are handled below.
+               dbContext.ApplyCurrentValues("Students", student); //update student
+
+               // ToList runs the comparison now, before the lines below change dbStudent.Courses.
+               var addedCourses = presentCourses.Except(dbCourses, cs => cs.CourseId).ToList();
+               // These are courses that are linked in the database but were removed from the
+               // detached student, such as the first course taken off above.
+               var deletedCourses = dbCourses.Except(presentCourses, cs => cs.CourseId).ToList();
+
+               // Adding or removing items in the tracked collection changes only the link rows
+               // between student and course. The course rows themselves stay.
+               addedCourses.ForEach(cs => dbStudent.Courses.Add(cs));
+               deletedCourses.ForEach(cs => dbStudent.Courses.Remove(cs));
+
+               dbContext.SaveChanges();
+           }
+
+           Console.WriteLine("POCOProxyInDisconnectedScenario UpdateManyToManyDemo Successfull");
+       }
+
+
+       public static void DeleteDemo()
+       {
+           Student student = null;
+           using (var dbContext = new SchoolDBContext())
+           {
+               dbContext.ContextOptions.LazyLoadingEnabled = false;
+
+               // This name only exists after UpdateDemo has renamed the student. Otherwise the
+               // result is null and Attach fails.
+               student = dbContext.Students.Where(s => s.StudentName == "Updated POCOProxyInDisconnectedScenario student1").FirstOrDefault();
+           }
+
+           using (var dbContext = new SchoolDBContext())
+           {
+               dbContext.Students.Attach(student);
+               dbContext.Students.DeleteObject(student);
+
+               dbContext.SaveChanges();
+           }
+
+           Console.WriteLine("POCOProxyInDisconnectedScenario DeleteDemoInDisconnectedScenario successfull");
+       }
+
+       public static void DeleteOneToOneDemo()
+       {
+           Student student = null;
+           using (var dbContext = new SchoolDBContext())
+           {
+               student = dbContext.Students
+                                  .Include("StudentAddress")
+                                  .Where(s => s.StudentName == "Updated POCOProxyInDisconnectedScenario student2").FirstOrDefault();
+           }
+
+           using (var dbContext = new SchoolDBContext())
+           {
+               // Only the address row is deleted. The student row remains without an address.
+               dbContext.StudentAddresses.Attach(student.StudentAddress);
+               dbContext.StudentAddresses.DeleteObject(student.StudentAddress);
+
+               dbContext.SaveChanges();
+
+               Console.WriteLine("POCOProxyInDisconnectedScenario DeleteOneToOneDemo Successfull");
+           }
+       }
+
+
+       public static void DeleteOneToManyDemo()
+       {
+           Standard std = null;
+           using (var dbContext = new SchoolDBContext())
+           {
+               dbContext.ContextOptions.LazyLoadingEnabled = false;
+
+               std = dbContext.Standards
+                              .Include("Teachers")
+                              .Where(s => s.StandardName == "Updated POCOProxy disconnected standard").FirstOrDefault();
+           }
+
+           using (var dbContext = new SchoolDBContext())
+           {
+               // If the standard has no teachers, this is null and Attach throws.
+               var teacher = std.Teachers.FirstOrDefault();
+               dbContext.Teachers.Attach(teacher);
+               dbContext.Teachers.DeleteObject(teacher);
+
+               dbContext.SaveChanges();
+           }
+
+           Console.WriteLine("POCOProxyInDisconnectedScenario DeleteOneToManyDemo Successfull");
+       }
+
+
+       public static void DeleteManyToManyDemo()
+       {
+           Student student = null;
+           using (var dbContext = new SchoolDBContext())
+           {
+               dbContext.ContextOptions.LazyLoadingEnabled = false;
+
+               student = dbContext.Students
+                                  .Include("Courses")
+                                  .Where(s => s.StudentName == "Updated POCOProxyInDisconnectedScenario student3")
+                                  .FirstOrDefault();
+           }
+
+           //remove first course from student
+           var course = student.Courses.FirstOrDefault();
+           student.Courses.Remove(course);
+
+           using (var dbContext = new SchoolDBContext())
+           {
+               //get current student and its all courses
+               var dbStudent = dbContext.Students
+                                        .Include("Courses")
+                                        .Where(s => s.StudentID == student.StudentID)
+                                        .FirstOrDefault();
+
+               // This compares the database links with the detached list after the removal. Only
+               // the dropped course link is deleted; the course row stays.
+               var deletedCourses = dbStudent.Courses.Except(student.Courses, cs => cs.CourseId).ToList();
+               deletedCourses.ForEach(cs => dbStudent.Courses.Remove(cs));
+
+               dbContext.SaveChanges();
+           }
+
+           Console.WriteLine("POCOProxyInDisconnectedScenario DeleteManyToManyDemo Successfull");
+       }
     }
 }
